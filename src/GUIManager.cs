@@ -127,6 +127,9 @@ public class GUIManager : MonoBehaviour
 		mIAPurchasing.Init(mData.isPremium());
 		mBatch.Init(this);
 		mPlayGamesService.Init();
+		foreach (dfPanel screen in new dfPanel[]{ mMainMenuScreen, mGameScreen, mPauseScreen, mGameOverScreen, mSettingsScreen, mPremiumScreen, mTutorialScreen, mCreditsScreen, mSplashScreen, mMailScreen })
+			initScreen(screen);
+		splash();
 	}
 	
 	//BACK BUTTON
@@ -661,6 +664,10 @@ public class GUIManager : MonoBehaviour
 		{
 			mAudioManager.PlayShapesMusic();
 		}
+		else if (mGame.mGameMode == E_GameModes.Hundred)
+		{
+			mAudioManager.PlayHundredMusic();
+		}
 		
 		mAudioManager.ClickSound();
 	}
@@ -954,6 +961,7 @@ public class GUIManager : MonoBehaviour
 	public void restorePremium()
 	{
 		GA.API.Design.NewEvent("Premium:RestorePurchase");
+		mIAPurchasing.RestoreTransactions();
 	}
 	
 	//TUTORIAL

@@ -37,7 +37,7 @@ public class Scene
 			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + gWebServer.Port);
 		}
 		IAP.storeCatalogue.Clear();
-		IAP.storeCatalogue.Add(new IAPProduct { productId = "qubies_iap_premium", title = "Premium", price = "$1.99" });
+		IAP.storeCatalogue.Add(new IAPProduct { productId = "qubies_iap_premium", price = "$1.99" });
 
 		// Scene order: Data wakes before AudioManager, which reads it in Awake.
 		mData = new GameObject("Data").AddComponent<Data>();

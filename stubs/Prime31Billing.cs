@@ -9,7 +9,6 @@ using System.Linq;
 public class IAPProduct
 {
 	public string productId;
-	public string title;
 	public string price;
 }
 

@@ -88,12 +88,6 @@ namespace UnityEngine
 				obj.Kill();
 			sDestroyed.Clear();
 		}
-
-		public static void Run(float seconds)
-		{
-			for (int frame = 0; frame < (int)Math.Round(seconds * 60f) && !quit; frame++)
-				Step();
-		}
 	}
 
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
@@ -533,7 +527,6 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string propertyName, Color value) { mColors[propertyName] = value; }
-		public Color GetColor(string propertyName) { Color value; mColors.TryGetValue(propertyName, out value); return value; }
 		public bool SetPass(int pass) { return true; }
 	}
 

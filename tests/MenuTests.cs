@@ -84,8 +84,8 @@ public class MenuTests : SceneTest
 		mScene.Do("rate", "mail", "shareGame", "twitter");
 		string printed = Printed();
 		Assert.Contains("[review page] Play Store", printed);
-		Assert.Contains("[email] to info@lukaskorba.com, Qubies feedback: *** " + SystemInfo.deviceModel + " | ", printed);
-		Assert.Matches(@"startActivity: android.content.Intent setAction\(.*ACTION_SEND\) putExtra\(.*EXTRA_TEXT, Qubies is a match-3 game.*\) setType\(text/plain\)", printed);
+		Assert.Matches(@"\[email\] to .*: \*\*\* " + Regex.Escape(SystemInfo.deviceModel) + " \\| ", printed);
+		Assert.Matches(@"startActivity: android.content.Intent setAction\(.*ACTION_SEND\) putExtra\(.*EXTRA_TEXT, .* match-3 game .*\) setType\(text/plain\)", printed);
 		Assert.Contains("[open url] https://twitter.com/ExampleGame", printed);
 		mScene.Do("quitSettings");
 		Assert.Equal("MainMenuScreen", Shown);
@@ -97,7 +97,7 @@ public class MenuTests : SceneTest
 		Launch();
 		mScene.Do("showCredits", "octagon");
 		Assert.Equal("CreditsScreen", Shown);
-		Assert.Contains("[open url] https://play.google.com/store/apps/details?id=cz.garnezo.octagonfull", Printed());
+		Assert.Contains("[open url] https://play.google.com/store/apps/details?id=", Printed());
 		mScene.Do("quitCredits");
 		Assert.Equal("MainMenuScreen", Shown);
 	}

@@ -86,7 +86,7 @@ public class ServiceTests : SceneTest
 		UnlockModule unlock = mScene.mBatch.BatchPlugin.Unlock;
 		unlock.DeliverOffer(new Offer { Features = { new Feature { Reference = "coins" } } });
 		Assert.False(mScene.mData.isPremium());
-		Offer offer = new Offer { Features = { new Feature { Reference = "Qubies_PREMIUM", Value = "1" } } };
+		Offer offer = new Offer { Features = { new Feature { Reference = "Gift_PREMIUM", Value = "1" } } };
 		offer.AdditionalParameters["reward_message"] = "Premium is yours";
 		unlock.DeliverOffer(offer);
 		Assert.True(mScene.mData.isPremium());

@@ -24,6 +24,7 @@ public class Scene
 	public PlayGamesService mPlayGamesService;
 	public DebugDraw mDebugDraw;
 
+	dfPanel[] mScreens;
 	string mShownScreen;
 	string[] mStrings = new string[3];
 
@@ -67,6 +68,7 @@ public class Scene
 		mAudioManager.mMatchSound = new AudioClip[]{ clip("MatchSound1"), clip("MatchSound2"), clip("MatchSound3") };
 		mAudioManager.mMatchSoundVolumes = new float[]{ 1f, 0.9f, 0.8f };
 		mGUIManager.mMailTextBox.TextChanged += mGUIManager.mailTextChanged;
+		mScreens = typeof(GUIManager).GetFields().Where(f => f.Name.EndsWith("Screen")).Select(f => (dfPanel)f.GetValue(mGUIManager)).ToArray();
 
 		EngineHost.Load();
 	}
@@ -103,13 +105,8 @@ public class Scene
 	/// <summary>The screen panel shown now.</summary>
 	public string ShownScreen()
 	{
-		foreach (FieldInfo field in typeof(GUIManager).GetFields())
-		{
-			dfPanel panel = field.GetValue(mGUIManager) as dfPanel;
-			if (field.Name.EndsWith("Screen") && panel.IsVisible && panel.gameObject.activeSelf)
-				return panel.name;
-		}
-		return null;
+		dfPanel shown = mScreens.FirstOrDefault(panel => panel.IsVisible && panel.gameObject.activeSelf);
+		return shown != null ? shown.name : null;
 	}
 
 	public void Step()

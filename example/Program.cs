@@ -19,13 +19,15 @@ public static class Program
 			lines.CompleteAdding();
 		}) { IsBackground = true }.Start();
 
-		// Typed at a terminal, frames run in real time; piped input runs them as fast as it can.
+		// Typed at a terminal, frames run in real time; piped input runs one frame a line at once,
+		// and the frames of a wait in real time.
 		bool realTime = !Console.IsInputRedirected;
 		DateTime nextFrame = DateTime.UtcNow;
 		int waitFrames = 0;
 		while (!EngineHost.quit)
 		{
 			string line;
+			bool paced = realTime || waitFrames > 0;
 			if (waitFrames > 0)
 				waitFrames--;
 			else if (lines.TryTake(out line, realTime ? 0 : Timeout.Infinite))
@@ -34,8 +36,8 @@ public static class Program
 				break;
 			scene.Step();
 
-			nextFrame += TimeSpan.FromSeconds(1.0 / 60.0);
-			if (realTime && nextFrame > DateTime.UtcNow)
+			nextFrame = (paced ? nextFrame : DateTime.UtcNow) + TimeSpan.FromSeconds(1.0 / 60.0);
+			if (paced && nextFrame > DateTime.UtcNow)
 				Thread.Sleep(nextFrame - DateTime.UtcNow);
 		}
 	}

@@ -37,8 +37,9 @@ public static class Program
 			scene.Step();
 
 			nextFrame = (paced ? nextFrame : DateTime.UtcNow) + TimeSpan.FromSeconds(1.0 / 60.0);
-			if (paced && nextFrame > DateTime.UtcNow)
-				Thread.Sleep(nextFrame - DateTime.UtcNow);
+			TimeSpan sleep = nextFrame - DateTime.UtcNow;
+			if (paced && sleep > TimeSpan.Zero)
+				Thread.Sleep(sleep);
 		}
 	}
 }

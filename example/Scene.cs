@@ -155,7 +155,11 @@ public class Scene
 				mGUIManager.mMailTextBox.Text = words.Length > 1 ? words[1] : string.Empty;
 				break;
 			case "wait":
-				return (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 60f);
+				float seconds;
+				if (words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+					return (int)Math.Round(seconds * 60f);
+				Console.WriteLine("unknown input: " + line);
+				break;
 			default:
 				if (handler == null)
 					Console.WriteLine("unknown input: " + line);

@@ -23,7 +23,7 @@ public class FallTrail{
 	public void prepare(int i,int j, int jSize, int unitRot, float cellSize, float cellHalfSize){
 		
 		float _width = cellSize;
-		// The trail runs from row j to the bottom of the screen. Example: height 1000, jSize 10, j
+		// The trail runs from the top of the screen down to row j. Example: height 1000, jSize 10, j
 		// 4, cell 50 gives 700, centred at y = -350.
 		float _height = Screen.height - (jSize - j) * cellSize;
 		

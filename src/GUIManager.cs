@@ -187,7 +187,7 @@ public class GUIManager : MonoBehaviour
 			}
 			else if (mCurrentScreen == mSplashScreen)
 			{
-				mainMenu();
+				mainMenuAfterSplash();
 			}
 			else if (mCurrentScreen == mMailScreen)
 			{
@@ -687,6 +687,7 @@ public class GUIManager : MonoBehaviour
 	public void quitGame()
 	{
 		GA.API.Design.NewEvent("Pause:Quit");
+		mGame.mGameParent.SetActive (false);
 		mMenu.MainMenu();
 		showScreen(mMainMenuScreen);
 		showPremium(true);
@@ -839,6 +840,7 @@ public class GUIManager : MonoBehaviour
 	public void quitGameOver()
 	{
 		GA.API.Design.NewEvent("GameOver:Quit");
+		mGame.mGameParent.SetActive (false);
 		mMenu.MainMenu();
 		showScreen(mMainMenuScreen);
 		showPremium(true);
@@ -978,6 +980,7 @@ public class GUIManager : MonoBehaviour
 		showScreen(mMainMenuScreen);
 		mMenu.MainMenu();
 		mAudioManager.ClickSound();
+		mAudioManager.PlayMenuMusic();
 	}
 	
 	public void skipTutorial()
@@ -1036,7 +1039,8 @@ public class GUIManager : MonoBehaviour
 	private IEnumerator sendMailRequest(WWW www)
 	{
 		// Waits for the request to complete. A null error means success: the field is cleared and
-		// the user returns to the menu. On error the user stays on the mail screen and can retry.
+		// the user, if still on the mail screen, returns to the menu. On error the user stays on the
+		// mail screen and can retry.
 		yield return www;
 		if (www.error == null)
 		{
@@ -1044,7 +1048,10 @@ public class GUIManager : MonoBehaviour
 			Debug.Log("WWW Ok!: " + www.data);
 			EtceteraAndroid.showAlert("Thank you", "Thank you for registering your email.", "Ok");
 			mMailTextBox.Text = string.Empty;
-			quitMail();
+			if (mCurrentScreen == mMailScreen)
+			{
+				quitMail();
+			}
 		}
 		else
 		{

@@ -25,7 +25,9 @@ public class MenuTests : SceneTest
 		mScene.Do("Escape");
 		Assert.Equal("MainMenuScreen", Shown);
 		mScene.Run(3f);
-		Assert.Single(Regex.Matches(Printed(), @"\[screen\] MainMenuScreen"));
+		string printed = Printed();
+		Assert.Single(Regex.Matches(printed, @"\[screen\] MainMenuScreen"));
+		Assert.Single(Regex.Matches(printed, @"\[audio\] MenuMusic"));
 	}
 
 	[Fact]
@@ -151,6 +153,8 @@ public class MenuTests : SceneTest
 		}
 		mScene.Do("Escape", "quitGame");
 		Assert.False(EngineHost.quit);
+		mScene.Do("wait");
+		Assert.Contains("unknown input: wait", Printed());
 		mScene.Do("Escape");
 		Assert.True(EngineHost.quit);
 	}

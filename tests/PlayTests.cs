@@ -67,6 +67,7 @@ public class PlayTests : SceneTest
 		FillMiddle();
 		mScene.Do("Jump", "quitGameOver");
 		Assert.Equal("MainMenuScreen", Shown);
+		Assert.False(mScene.mGame.mGameParent.activeSelf);
 	}
 
 	[Fact]
@@ -88,6 +89,7 @@ public class PlayTests : SceneTest
 		Assert.Contains("Pause:Restart", Printed());
 		mScene.Do("Escape", "quitGame");
 		Assert.Equal("MainMenuScreen", Shown);
+		Assert.False(mScene.mGame.mGameParent.activeSelf);
 	}
 
 	[Fact]
@@ -97,8 +99,10 @@ public class PlayTests : SceneTest
 		mScene.Do("classicModePlay");
 		Assert.Equal("TutorialScreen", Shown);
 		Assert.Contains("three or more cubes of one colour", Gui.mTDescLbl.Text);
+		Printed();
 		mScene.Do("Escape");
 		Assert.Equal("MainMenuScreen", Shown);
+		Assert.Contains("[audio] MenuMusic", Printed());
 		mScene.Do("classicModePlay", "skipTutorial");
 		Assert.Equal("GameScreen", Shown);
 		Assert.False(mScene.mData.isClassicTutorial());

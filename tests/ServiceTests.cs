@@ -115,6 +115,13 @@ public class ServiceTests : SceneTest
 		Assert.Contains("(address: me@mail.example.com)", printed);
 		Assert.Contains("[alert] Thank you", printed);
 		Assert.Equal(string.Empty, Gui.mMailTextBox.Text);
+
+		// A reply that comes after the player has left the mail screen leaves the player where they are.
+		mScene.Do("showMail", "type me@mail.example.com");
+		foreach (string line in new[]{ "sendMail", "quitMail", "classicModePlay" })
+			mScene.Input(line);
+		RunUntil(() => mOut.ToString().Contains("[alert] Thank you"));
+		Assert.Equal("GameScreen", Shown);
 	}
 
 	[Fact]

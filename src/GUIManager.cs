@@ -1014,7 +1014,7 @@ public class GUIManager : MonoBehaviour
 	public void sendMail()
 	{
 		bool emailOk = false;
-		System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$");
+		System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$");
 		System.Text.RegularExpressions.Match match = regex.Match(mMailTextBox.Text);
 		if (match.Success)
 		{

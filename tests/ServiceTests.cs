@@ -109,10 +109,10 @@ public class ServiceTests : SceneTest
 		Assert.Contains("[alert] Oops: The email address is not in the correct form.", printed);
 		Assert.DoesNotContain("[web server]", printed);
 
-		mScene.Do("type me@mail.example.com", "sendMail");
+		mScene.Do("type me@mail.example.online", "sendMail");
 		RunUntil(() => Shown == "MainMenuScreen");
 		printed = Printed();
-		Assert.Contains("(address: me@mail.example.com)", printed);
+		Assert.Contains("(address: me@mail.example.online)", printed);
 		Assert.Contains("[alert] Thank you", printed);
 		Assert.Equal(string.Empty, Gui.mMailTextBox.Text);
 

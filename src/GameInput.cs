@@ -74,7 +74,6 @@ public class GameInput
 				
 				if( mInstance ){
 					Vector2 tmp  = touch.position - mTouchLastPos ;
-					float dis = tmp.magnitude ;
 					if( tmp.x < -mSideSize ){
 						mIsLeft = true ;
 						mTouchLastPos = touch.position;						

@@ -26,7 +26,6 @@ public class GridTexture : MonoBehaviour {
 		mMeshes = new List<GameObject>() ;
 
 		Game game = GetComponent("Game") as Game;
-		float dist = 0.075f ;
 		for (int j = 1; j <= jSize; j++) {
 			GameObject gridLineH = game.genMesh(Screen.width, 1.0f, Vector3.zero, -1);
 

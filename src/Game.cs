@@ -538,9 +538,9 @@ public class Game : MonoBehaviour
 		mGUIManager.mBestScoreStr = PlayerPrefs.GetInt(bestScoreKey()).ToString();
 
 		if (mData.isPremium())
-			mPlayGamesService.ReportScore((PlayGamesService.Leaderboards)(int)mGameMode, mScore);
+			mPlayGamesService.ReportScore((PlayGamesService.Leaderboards)mGameMode, mScore);
 		if (newBest)
-			mPlayGamesService.UnlockAchievement((PlayGamesService.Achievements)(int)mGameMode);
+			mPlayGamesService.UnlockAchievement((PlayGamesService.Achievements)mGameMode);
 
 		mGUIManager.gameOver();
 	}

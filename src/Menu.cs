@@ -189,7 +189,7 @@ public class Menu : MonoBehaviour
 	void blendBcg(Color fromColor, Color toColor, int duration)
 	{
 		mBcgAnimTicksLeft = duration;
-		float coef = 1f / (float)duration;
+		float coef = 1f / duration;
 		mBcgColorSteps = new Color((toColor.r - fromColor.r) * coef, (toColor.g - fromColor.g) * coef, (toColor.b - fromColor.b) * coef, (toColor.a - fromColor.a) * coef);
 		mBcgColorCurrent = fromColor;
 		if (mData.details() != Data.E_Details.None)
@@ -211,8 +211,7 @@ public class Menu : MonoBehaviour
 	/// </summary>
 	void nextUnitBounceTween()
 	{
-		float dn = Screen.width * -2.34375f;
-		this.mGravity = dn;
+		this.mGravity = Screen.width * -2.34375f;
 		// Negating the floored negative gravity step gives a positive speed below which the cube
 		// counts as still.
 		mSleepThreshold = -Mathf.Floor(this.mGravity * (1f / 60f));

@@ -5,7 +5,7 @@ public class GameInput
 	public float	mSideSize;
 	public float	mFallSize ;
 
-	public bool 		mInstance;
+	public bool 		mSwiping;
 	bool 				mTapBegan;
 	Vector2 			mTouchBeganPos;
 	Vector2 			mTouchLastPos;
@@ -57,7 +57,7 @@ public class GameInput
 			switch (touch.phase) {
 				case TouchPhase.Began:
 					mTapBegan 		= true;
-					mInstance 		= true;
+					mSwiping 		= true;
 					mTouchBeganPos 	= touch.position;
 					mTouchLastPos	= mTouchBeganPos ;
 				break;
@@ -72,7 +72,7 @@ public class GameInput
 				
 				
 				
-				if( mInstance ){
+				if( mSwiping ){
 					Vector2 tmp  = touch.position - mTouchLastPos ;
 					if( tmp.x < -mSideSize ){
 						mIsLeft = true ;
@@ -84,7 +84,7 @@ public class GameInput
 					}
 					if( tmp.y < -mFallSize ){
 						mIsFall = true;
-						mInstance = false ;
+						mSwiping = false ;
 						mTouchLastPos = touch.position;
 					}
 				}
@@ -95,7 +95,7 @@ public class GameInput
 						mIsRotate = true;
 					}
 					mTapBegan = false;
-					mInstance = false;
+					mSwiping = false;
 				break;
 			}
 
